@@ -1,0 +1,58 @@
+using System;
+using System.Text;
+using System.Runtime.InteropServices;
+using System.IO;
+
+namespace Soltemex.CHomeVisualEditor
+{
+    public static class NativeResourceHelper
+    {
+        /// <summary>
+        /// Writes an RCDATA resource to fileName. An existing file is kept as is and still counts
+        /// as success.
+        /// </summary>
+        public static bool LoadBrush(string assembly, int resourceId, string fileName)
+        {
+            IntPtr hAssembly = Win32.LoadLibraryEx(assembly, IntPtr.Zero, Win32.LOAD_LIBRARY_AS_DATAFILE);
+
+            IntPtr hResInfo = Win32.FindResource(hAssembly, resourceId, Win32.RT_RCDATA);
+            uint size = Win32.SizeofResource(hAssembly, hResInfo);
+            IntPtr hMemory = Win32.LoadResource(hAssembly, hResInfo);
+
+            if (size == 0 || IntPtr.Zero == hMemory)
+            {
+                Win32.FreeLibrary(hAssembly);
+                return false;
+            }
+
+            byte[] managedArray = new byte[size];
+            // hMemory points into the loaded module, so the bytes are copied before FreeLibrary.
+            Marshal.Copy(hMemory, managedArray, 0, (int)size);
+
+            if (File.Exists(fileName))
+            {
+                Win32.FreeLibrary(hAssembly);
+                return true;
+            }
+
+            using (FileStream fs = File.OpenWrite(fileName))
+            {
+                fs.Write(managedArray, 0, managedArray.Length);
+            }
+            Win32.FreeLibrary(hAssembly);
+
+            return true;
+        }
+
+        public static string LoadString(string assembly, int resourceId)
+        {
+            StringBuilder buf = new StringBuilder(256);
+            IntPtr hAssembly = Win32.LoadLibraryEx(assembly, IntPtr.Zero, Win32.LOAD_LIBRARY_AS_DATAFILE);
+            // At most 255 characters are read. Longer strings are cut, and a missing id yields an
+            // empty string.
+            int count = Win32.LoadString(hAssembly, resourceId, buf, 255);
+
+            return buf.ToString();
+        }
+    }
+}
