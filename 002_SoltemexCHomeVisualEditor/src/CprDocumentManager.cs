@@ -122,10 +122,12 @@ namespace Soltemex.CHomeVisualEditor
             using (UndoManager.IUndoRegisterTicket ticket = Soltemex.CHomeVisualEditor.UndoManager.StopUndo())
             {
                 Form form = Util.LoadXml<Form>(fileName);
-                // This call dereferences form before the null check below, so a failed load throws
-                // here.
-                ResolveFlatValues(form);
-                if (null != form) Documents.Add(new CprDocument(fileName, form, _closeCommand));
+                // Only a loaded form is resolved and added; a path that does not load adds nothing.
+                if (null != form)
+                {
+                    ResolveFlatValues(form);
+                    Documents.Add(new CprDocument(fileName, form, _closeCommand));
+                }
             }
         }
         /// <summary>
@@ -228,10 +230,9 @@ namespace Soltemex.CHomeVisualEditor
                 }
 
                 string id = child.ID;
-                // This returns instead of continuing, so an element without an ID stops processing
-                // of its remaining siblings in this layer.
+                // An element without an ID is skipped; its later siblings are still resolved.
                 if (string.IsNullOrEmpty(id))
-                    return;
+                    continue;
                 // A nested mapping renames the lookup key. Otherwise the element ID is used
                 // directly as the key.
                 string registryValue = mapping[id] != null ? keyValues[mapping[id].RegistryKey] : keyValues[id];
