@@ -241,9 +241,10 @@ namespace Soltemex.CHomeVisualEditor {
             // arrive already marked selected.
             element.IsSelected = false;
             // A fresh clone is inserted, so pasting twice never adds the same instance to the tree
-            // twice.
-            children.Add(Util.Clone<Element>(element));
-            TreeViewHelper.SelectItem(CHomeTree, element);
+            // twice. The inserted clone is the one selected.
+            Element pasted = Util.Clone<Element>(element);
+            children.Add(pasted);
+            TreeViewHelper.SelectItem(CHomeTree, pasted);
         }
 
         private void OnDelete(object sender, RoutedEventArgs e) {

@@ -1,7 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
+using Soltemex.CHomeVisualEditor.Entities;
 
 namespace Soltemex.CHomeVisualEditor.Controls
 {
@@ -51,6 +53,30 @@ namespace Soltemex.CHomeVisualEditor.Controls
         protected override bool IsItemItsOwnContainerOverride(object item)
         {
             return item is CHomeTreeViewItem;
+        }
+
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            base.PrepareContainerForItemOverride(element, item);
+            BindToElement(element as CHomeTreeViewItem, item);
+        }
+
+        /// <summary>
+        /// Binds the container of an element to the element's Left, Top, Width and Height. The
+        /// bindings are local and two-way, so moving or resizing the container below, which sets
+        /// these properties, changes the element instead of replacing the bindings.
+        /// </summary>
+        internal static void BindToElement(CHomeTreeViewItem container, object item)
+        {
+            if (null == container || !(item is Element))
+            {
+                return;
+            }
+
+            container.SetBinding(Canvas.LeftProperty, new Binding("Left") { Source = item, Mode = BindingMode.TwoWay });
+            container.SetBinding(Canvas.TopProperty, new Binding("Top") { Source = item, Mode = BindingMode.TwoWay });
+            container.SetBinding(WidthProperty, new Binding("Width") { Source = item, Mode = BindingMode.TwoWay });
+            container.SetBinding(HeightProperty, new Binding("Height") { Source = item, Mode = BindingMode.TwoWay });
         }
 
         public override void OnApplyTemplate()
