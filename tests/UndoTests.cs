@@ -30,6 +30,16 @@ namespace Soltemex.CHomeVisualEditor.Tests
 
             manager.Redo();
             Assert.Equal("14:00", time.Value);
+
+            // An edit that folds into the unit left on top after undo still drops the redo history.
+            time.Left = 3;
+            time.Value = "15:00";
+            manager.Undo();
+            manager.Undo();
+            time.Value = "16:00";
+            Assert.False(manager.CanRedo);
+            manager.Redo();
+            Assert.Equal(0, time.Left);
         }
 
         [Fact]
@@ -50,6 +60,12 @@ namespace Soltemex.CHomeVisualEditor.Tests
 
             manager.Redo();
             Assert.Equal("NEW_IMAGE", clock.Children[1].ID);
+
+            // A cleared list carries no items to restore, so the history recorded on it is dropped.
+            clock.Children.Clear();
+            Assert.False(manager.CanUndo);
+            manager.Undo();
+            Assert.Empty(clock.Children);
         }
 
         [Fact]
@@ -58,6 +74,7 @@ namespace Soltemex.CHomeVisualEditor.Tests
             Form form = Layouts.Open();
             UndoManager manager = Current();
             Text time = Layouts.Time(form);
+            TextStage stage = time.TextStage[0];
 
             using (UndoManager.StartBulkUndo())
             {
@@ -65,12 +82,13 @@ namespace Soltemex.CHomeVisualEditor.Tests
                 time.Top = 6;
                 time.Left = 7;
                 time.TextStage.Add(new TextStage());
+                time.TextStage.RemoveAt(0);
             }
 
             manager.Undo();
             Assert.Equal(0, time.Left);
             Assert.Equal(0, time.Top);
-            Assert.Single(time.TextStage);
+            Assert.Same(stage, Assert.Single(time.TextStage));
             Assert.False(manager.CanUndo);
 
             time.Width = 10;

@@ -293,6 +293,10 @@ namespace Soltemex.CHomeVisualEditor {
         }
 
         private void OnImportRegistryClick(object sender, RoutedEventArgs e) {
+            if (null == CprDocumentManager.Instance.CurrentDocument) {
+                return;
+            }
+
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Filter = "*.rgu,*.reg|*.rgu;*.reg";
             if (ofd.ShowDialog() == true) {

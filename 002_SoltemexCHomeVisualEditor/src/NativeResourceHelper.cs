@@ -51,6 +51,7 @@ namespace Soltemex.CHomeVisualEditor
             // At most 255 characters are read. Longer strings are cut, and a missing id yields an
             // empty string.
             int count = Win32.LoadString(hAssembly, resourceId, buf, 255);
+            Win32.FreeLibrary(hAssembly);
 
             return buf.ToString();
         }

@@ -14,10 +14,16 @@ namespace Soltemex.CHomeVisualEditor
     public static class TreeViewHelper
     {
         /// <summary>
-        /// Static list of opted-in views. Views are added but never removed here, so a registered
-        /// TreeView stays referenced for the life of the process.
+        /// Static list of opted-in views. A view is removed only when its property is set back to
+        /// false, so a registered TreeView stays referenced until then.
         /// </summary>
         private static Collection<TreeView> _synchronizedViews;
+
+        /// <summary>
+        /// Counts the searches that wait on container generation. A change across a call shows
+        /// that the call left such a search below the branch it searched.
+        /// </summary>
+        private static int _deferredSearches;
 
         public static readonly DependencyProperty IsSynchronizedWithCurrentItemProperty;
 
@@ -33,8 +39,8 @@ namespace Soltemex.CHomeVisualEditor
         { return (bool)element.GetValue(IsSynchronizedWithCurrentItemProperty); }
 
         /// <summary>
-        /// Only a change to true registers the view. Setting the property back to false leaves the
-        /// view and its handler in place.
+        /// A change to true registers the view and its handler; setting the property back to false
+        /// removes both.
         /// </summary>
         private static void OnIsSynchronizedWithCurrentItemChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -43,9 +49,12 @@ namespace Soltemex.CHomeVisualEditor
             {
                 if (!_synchronizedViews.Contains(treeView))
                     _synchronizedViews.Add(treeView);
-                // AddHandler runs on every change to true, so toggling false then true again
-                // attaches the handler twice and each selection is forwarded twice.
                 treeView.AddHandler(TreeViewItem.SelectedEvent, new RoutedEventHandler(OnTreeViewItemSelected));
+            }
+            else if (null != treeView)
+            {
+                _synchronizedViews.Remove(treeView);
+                treeView.RemoveHandler(TreeViewItem.SelectedEvent, new RoutedEventHandler(OnTreeViewItemSelected));
             }
         }
 
@@ -187,7 +196,8 @@ namespace Soltemex.CHomeVisualEditor
                 if (null != currentContainer && currentContainer.Items.Count > 0)
                 {
                     // The previous expansion state is kept so a branch opened only for searching
-                    // can be restored if the item is not under it.
+                    // can be restored if the item is not under it. A branch with a search still
+                    // waiting below it stays open, since a collapsed branch generates no containers.
                     bool isCurrentExpanded = currentContainer.IsExpanded;
                     currentContainer.IsExpanded = true;
                     if (currentContainer.ItemContainerGenerator.Status != GeneratorStatus.ContainersGenerated)
@@ -199,18 +209,24 @@ namespace Soltemex.CHomeVisualEditor
                             if (currentContainer.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
                             {
                                 // Try expand and select sub items
-                                if (!ExpandAndSelectItem(currentContainer, itemToSelect))
-                                    currentContainer.IsExpanded = false;
+                                int deferredSearches = _deferredSearches;
+                                if (!ExpandAndSelectItem(currentContainer, itemToSelect) && deferredSearches == _deferredSearches)
+                                    currentContainer.IsExpanded = isCurrentExpanded;
                                 currentContainer.ItemContainerGenerator.StatusChanged -= handler;
                             }
                         };
+                        _deferredSearches++;
                         currentContainer.ItemContainerGenerator.StatusChanged += handler;
                     }
                     else
                     {
                         // Try expand and select sub items
+                        int deferredSearches = _deferredSearches;
                         if (!ExpandAndSelectItem(currentContainer, itemToSelect))
-                            currentContainer.IsExpanded = isCurrentExpanded;
+                        {
+                            if (deferredSearches == _deferredSearches)
+                                currentContainer.IsExpanded = isCurrentExpanded;
+                        }
                         else
                             return true;
                     }

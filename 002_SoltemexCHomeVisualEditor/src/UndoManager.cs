@@ -90,8 +90,9 @@ namespace Soltemex.CHomeVisualEditor
                 return;
             }
 
-            // Only Add and Remove are recorded. Replace, Move and Reset change the list without
-            // leaving an undo unit.
+            // Only Add and Remove are recorded. Replace and Move change the list without leaving an
+            // undo unit. A Reset carries no items to restore, and the units recorded before it no
+            // longer match the list, so it drops the history.
             if (NotifyCollectionChangedAction.Add == e.Action)
             {
                 Current.RegisterInsertItem(sender as IList, e.NewStartingIndex, e.NewItems);
@@ -99,6 +100,14 @@ namespace Soltemex.CHomeVisualEditor
             else if (NotifyCollectionChangedAction.Remove == e.Action)
             {
                 Current.RegisterRemoveItem(sender as IList, e.OldStartingIndex, e.OldItems);
+            }
+            else if (NotifyCollectionChangedAction.Reset == e.Action)
+            {
+                Current._undoStack.Clear();
+                Current._redoStack.Clear();
+                // An open bulk ticket pushes a new container for its next change.
+                _startedBulkRegister = false;
+                Current.UpdateUndoStatus();
             }
         }
 
@@ -182,7 +191,10 @@ namespace Soltemex.CHomeVisualEditor
                     && lastUnit.Host == host
                     && lastUnit.PropertyName == propertyName)
                 { 
+                    // A folded edit is still a new change, so it drops the redo history too.
+                    _redoStack.Clear();
                     lastUnit.NewValue = newValue;
+                    UpdateUndoStatus();
                     return;
                 }
             }
@@ -401,15 +413,14 @@ namespace Soltemex.CHomeVisualEditor
             }
 
             /// <summary>
-            /// Children are undone in the order they were recorded, not in reverse. This is fine
-            /// for independent property edits, but list edits that depend on one another may not
-            /// restore exactly.
+            /// Children are undone in reverse order, so list edits that depend on one another
+            /// find the indices they were recorded at.
             /// </summary>
             public override void Undo()
             {
-                foreach (UndoableUnit child in _children)
+                for (int index = _children.Count - 1; index >= 0; index--)
                 {
-                    child.Undo();
+                    _children[index].Undo();
                 }
             }
 

@@ -58,6 +58,12 @@ namespace Soltemex.CHomeVisualEditor.Controls
 
         public string Text { get; set; }
 
+        /// <summary>
+        /// The tokenizer mode the line's colours were built from, e.g. InsideComment when an
+        /// earlier line opened a comment.
+        /// </summary>
+        public XmlTokenizerMode StartMode { get; set; }
+
         public DrawingVisual Visual { get; set; }
 
         #endregion

@@ -95,8 +95,9 @@ namespace Soltemex.CHomeVisualEditor.Controls
         }
 
         /// <summary>
-        /// Rebuilds the per-line cache from the current text; lines whose text is unchanged keep
-        /// their cached FormattedText, so only edited lines are re-tokenized and re-measured.
+        /// Rebuilds the per-line cache from the current text; lines whose text and starting
+        /// tokenizer mode are unchanged keep their cached FormattedText, so only the other lines
+        /// are re-measured.
         /// </summary>
         private void DoHighlight()
         {
@@ -126,6 +127,9 @@ namespace Soltemex.CHomeVisualEditor.Controls
                 // replaced selection; e.g. caret on line 3 with a 2-line selection inserts
                 // placeholders at index 5.
                 start = lastBeforeLineNumbers + lastSelectionLineNumbers;
+                // Text set without a key press (a mouse paste, or from code) leaves the counts of
+                // an older key press, so the start is clamped to the end of the list.
+                if (start > _formattedLines.Count) start = _formattedLines.Count;
                 add = lines.Count - _formattedLines.Count;
                 for (index = 0; index < add; index++)
                 {
@@ -162,15 +166,17 @@ namespace Soltemex.CHomeVisualEditor.Controls
                     tmpText = line + "\t";
                 }
 
-                if(null == _formattedLines[index] || line != _formattedLines[index].Text)
+                // The tokenizer mode carries across lines, so a comment or CDATA section opened on
+                // one line colours the next ones. Every line goes through it to carry the mode on,
+                // and a cached line is rebuilt when its text or the mode it starts in has changed.
+                XmlTokenizerMode startMode = tokenizerMode;
+                List<XmlToken> tokens = tokenizer.Tokenize(line, ref tokenizerMode);
+                if(null == _formattedLines[index] || line != _formattedLines[index].Text || startMode != _formattedLines[index].StartMode)
                 {
-                    // The tokenizer mode carries across lines, so a comment or CDATA section
-                    // opened on one line colours the next ones; only changed lines go through it,
-                    // though.
-                    List<XmlToken> tokens = tokenizer.Tokenize(line, ref tokenizerMode);
                     FormattedText formatted = new FormattedText(tmpText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
                         new Typeface(this.FontFamily, this.FontStyle, this.FontWeight, this.FontStretch), this.FontSize, Brushes.Blue);
                     FormattedLine formattedLine = new FormattedLine(line, offset, tokens, formatted);
+                    formattedLine.StartMode = startMode;
                     if(_formattedLines.Count <= index)
                     {
                         _formattedLines.Add(formattedLine);
