@@ -1,6 +1,3 @@
-#define DEBUG
-
-
 namespace Soltemex.CHomeVisualEditor.PropertyGrid
 {
     /// <summary>

@@ -1,5 +1,3 @@
-#define DEBUG
-
 using System;
 
 namespace Soltemex.CHomeVisualEditor.PropertyGrid
