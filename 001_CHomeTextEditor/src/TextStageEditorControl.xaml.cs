@@ -61,12 +61,12 @@ namespace CHomeTextEditor
                 SelectedColorIndex = 0;
             }
 
-            private static int _SelectedColorIndex;
+            private static int _selectedColorIndex;
 
             public static int SelectedColorIndex
             {
-                get { return _SelectedColorIndex; }
-                set { _SelectedColorIndex = value; }
+                get { return _selectedColorIndex; }
+                set { _selectedColorIndex = value; }
             }
         }
 

@@ -32,7 +32,7 @@ namespace Soltemex.CHomeVisualEditor
             defaultView.CurrentChanged += OnCurrentDocumentChanged;
             // Update undo/redo command state
             defaultView.CollectionChanged += OnDocumentCollectionChanged;
-            // Create close doucment command
+            // Create close document command
             _closeCommand = new DelegateCommand<CprDocument>(OnCloseDocument);
         }
 
@@ -105,12 +105,12 @@ namespace Soltemex.CHomeVisualEditor
             // A file that is already open, matched case-insensitively by name, is only activated
             // and not loaded again.
             bool isCurrent = false;
-            foreach (CprDocument doucment in this.Documents)
+            foreach (CprDocument document in this.Documents)
             { 
-                if (doucment.FileName.Equals(fileName, StringComparison.InvariantCultureIgnoreCase))
+                if (document.FileName.Equals(fileName, StringComparison.InvariantCultureIgnoreCase))
                 {
                     isCurrent = true;
-                    CollectionViewSource.GetDefaultView(Documents).MoveCurrentTo(doucment);
+                    CollectionViewSource.GetDefaultView(Documents).MoveCurrentTo(document);
                     break;
                 }
             }

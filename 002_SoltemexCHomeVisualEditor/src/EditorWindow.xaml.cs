@@ -285,10 +285,10 @@ namespace Soltemex.CHomeVisualEditor {
         }
 
         private void OnSetWallpaper(object sender, RoutedEventArgs e) {
-            OpenFileDialog sfd = new OpenFileDialog();
-            sfd.Filter = "Images (*.bmp;*.jpg;*.png)|*.bmp;*.jpg;*.png|All Files (*.*)|*.*";
-            if (sfd.ShowDialog() == true) {
-                SetWallpaper(sfd.FileName);
+            OpenFileDialog ofd = new OpenFileDialog();
+            ofd.Filter = "Images (*.bmp;*.jpg;*.png)|*.bmp;*.jpg;*.png|All Files (*.*)|*.*";
+            if (ofd.ShowDialog() == true) {
+                SetWallpaper(ofd.FileName);
             }
         }
 

@@ -11,17 +11,17 @@ namespace Soltemex.CHomeVisualEditor
         /// Writes an RCDATA resource to fileName. An existing file is kept as is and still counts
         /// as success.
         /// </summary>
-        public static bool LoadBrush(string assembly, int resourceId, string fileName)
+        public static bool LoadBrush(string library, int resourceId, string fileName)
         {
-            IntPtr hAssembly = Win32.LoadLibraryEx(assembly, IntPtr.Zero, Win32.LOAD_LIBRARY_AS_DATAFILE);
+            IntPtr hModule = Win32.LoadLibraryEx(library, IntPtr.Zero, Win32.LOAD_LIBRARY_AS_DATAFILE);
 
-            IntPtr hResInfo = Win32.FindResource(hAssembly, resourceId, Win32.RT_RCDATA);
-            uint size = Win32.SizeofResource(hAssembly, hResInfo);
-            IntPtr hMemory = Win32.LoadResource(hAssembly, hResInfo);
+            IntPtr hResInfo = Win32.FindResource(hModule, resourceId, Win32.RT_RCDATA);
+            uint size = Win32.SizeofResource(hModule, hResInfo);
+            IntPtr hMemory = Win32.LoadResource(hModule, hResInfo);
 
             if (size == 0 || IntPtr.Zero == hMemory)
             {
-                Win32.FreeLibrary(hAssembly);
+                Win32.FreeLibrary(hModule);
                 return false;
             }
 
@@ -31,7 +31,7 @@ namespace Soltemex.CHomeVisualEditor
 
             if (File.Exists(fileName))
             {
-                Win32.FreeLibrary(hAssembly);
+                Win32.FreeLibrary(hModule);
                 return true;
             }
 
@@ -39,19 +39,19 @@ namespace Soltemex.CHomeVisualEditor
             {
                 fs.Write(managedArray, 0, managedArray.Length);
             }
-            Win32.FreeLibrary(hAssembly);
+            Win32.FreeLibrary(hModule);
 
             return true;
         }
 
-        public static string LoadString(string assembly, int resourceId)
+        public static string LoadString(string library, int resourceId)
         {
             StringBuilder buf = new StringBuilder(256);
-            IntPtr hAssembly = Win32.LoadLibraryEx(assembly, IntPtr.Zero, Win32.LOAD_LIBRARY_AS_DATAFILE);
+            IntPtr hModule = Win32.LoadLibraryEx(library, IntPtr.Zero, Win32.LOAD_LIBRARY_AS_DATAFILE);
             // At most 255 characters are read. Longer strings are cut, and a missing id yields an
             // empty string.
-            int count = Win32.LoadString(hAssembly, resourceId, buf, 255);
-            Win32.FreeLibrary(hAssembly);
+            Win32.LoadString(hModule, resourceId, buf, 255);
+            Win32.FreeLibrary(hModule);
 
             return buf.ToString();
         }

@@ -14,7 +14,7 @@ namespace Soltemex.CHomeVisualEditor
         /// with no listeners.
         /// </summary>
         [System.NonSerialized]
-        private PropertyChangedEventHandler m;
+        private PropertyChangedEventHandler _propertyChanged;
         public event PropertyChangedEventHandler PropertyChanged
         {
             // Synchronized locks on the instance, so adding and removing subscribers from
@@ -22,12 +22,12 @@ namespace Soltemex.CHomeVisualEditor
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                m = (PropertyChangedEventHandler) System.Delegate.Combine(m, value);
+                _propertyChanged = (PropertyChangedEventHandler) System.Delegate.Combine(_propertyChanged, value);
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                m = (PropertyChangedEventHandler) System.Delegate.Remove(m, value);
+                _propertyChanged = (PropertyChangedEventHandler) System.Delegate.Remove(_propertyChanged, value);
             }
         }
 
@@ -36,9 +36,9 @@ namespace Soltemex.CHomeVisualEditor
         /// </summary>
         protected virtual void OnPropertyChanged(string propertyName)
         {
-            if (null != m)
+            if (null != _propertyChanged)
             {
-                m(this, new PropertyChangedEventArgs(propertyName));
+                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -19,7 +19,7 @@ namespace Soltemex.CHomeVisualEditor
         /// It starts false and is only set true when the last StopUndo ticket is disposed. Until
         /// then every registration is dropped.
         /// </summary>
-        static bool _accpetRegister;
+        static bool _acceptRegister;
         static bool _bulkRegister = false;
         static bool _startedBulkRegister = false;
         static Collection<UndoManager> _managers = new Collection<UndoManager>();
@@ -57,7 +57,7 @@ namespace Soltemex.CHomeVisualEditor
                 return;
             }
 
-            if (!_accpetRegister)
+            if (!_acceptRegister)
             {
                 return;
             }
@@ -80,7 +80,7 @@ namespace Soltemex.CHomeVisualEditor
 
         private static void OnPropertyCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (!_accpetRegister)
+            if (!_acceptRegister)
             {
                 return;
             }
@@ -210,13 +210,13 @@ namespace Soltemex.CHomeVisualEditor
             DoRegister(unit);
         }
 
-        void RegisterInsertItem(IList host, int startingIndex, IList inserttedItems)
+        void RegisterInsertItem(IList host, int startingIndex, IList insertedItems)
         {
             var unit = new InsertItemUnit()
             {
                 CollectionHost = host,
                 StartingIndex = startingIndex,
-                Items = inserttedItems,
+                Items = insertedItems,
             };
 
             DoRegister(unit);
@@ -443,17 +443,17 @@ namespace Soltemex.CHomeVisualEditor
                 if (child is UpdateValueUnit)
                 {
                     UpdateValueUnit currentUpdateUnit = child as UpdateValueUnit;
-                    foreach (UndoableUnit exsitedUnit in _children)
+                    foreach (UndoableUnit existingUnit in _children)
                     {
-                        if (exsitedUnit is UpdateValueUnit)
+                        if (existingUnit is UpdateValueUnit)
                         {
-                            UpdateValueUnit exsitedUpdateUnit = exsitedUnit as UpdateValueUnit;
+                            UpdateValueUnit existingUpdateUnit = existingUnit as UpdateValueUnit;
                             // Hosts are compared by reference, so two equal but separate objects
                             // stay as separate units.
-                            if (exsitedUpdateUnit.Host == currentUpdateUnit.Host && exsitedUpdateUnit.PropertyName == currentUpdateUnit.PropertyName)
+                            if (existingUpdateUnit.Host == currentUpdateUnit.Host && existingUpdateUnit.PropertyName == currentUpdateUnit.PropertyName)
                             {
                                 // don't change OldValue
-                                exsitedUpdateUnit.NewValue = currentUpdateUnit.NewValue;
+                                existingUpdateUnit.NewValue = currentUpdateUnit.NewValue;
                                 merged = true;
                                 break;
                             }
@@ -495,7 +495,7 @@ namespace Soltemex.CHomeVisualEditor
             public StopUndoRegisterTicket()
             {
                 _ticketCount++;
-                _accpetRegister = false;
+                _acceptRegister = false;
             }
 
             public void Dispose()
@@ -505,7 +505,7 @@ namespace Soltemex.CHomeVisualEditor
                 _ticketCount--;
                 if (0 == _ticketCount)
                 {
-                    _accpetRegister = true;
+                    _acceptRegister = true;
                 }
             }
         }

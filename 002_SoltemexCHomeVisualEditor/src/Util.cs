@@ -271,12 +271,12 @@ namespace Soltemex.CHomeVisualEditor
             }
             // Expects "library,id". For example, "x.dll,12" loads string 12 from Windows\x.dll. A
             // value without a comma, or with a non-numeric id, throws.
-            var registryValue = resourceValue.Split(new char[] { ',' });
+            var parts = resourceValue.Split(new char[] { ',' });
             return NativeResourceHelper.LoadString(
                                 Util.ApplicationDirectory
                                 + @"\Windows\"
-                                + registryValue[0],
-                                int.Parse(registryValue[1]));
+                                + parts[0],
+                                int.Parse(parts[1]));
         }       
     }
 }

@@ -38,10 +38,10 @@ namespace Soltemex.CHomeVisualEditor
         /// value third.
         /// </summary>
         [DllImport("KERNEL32")]
-        public static extern IntPtr FindResource(IntPtr hModule, string lpType, int lpId);
+        public static extern IntPtr FindResource(IntPtr hModule, string lpName, int lpType);
 
         [DllImport("KERNEL32")]
-        public static extern IntPtr FindResource(IntPtr hModule, int lpType, int lpId);
+        public static extern IntPtr FindResource(IntPtr hModule, int lpName, int lpType);
 
         [DllImport("KERNEL32", SetLastError = true)]
         public static extern IntPtr LoadResource(IntPtr hModule, IntPtr hResInfo);

@@ -58,9 +58,9 @@ namespace Soltemex.CHomeVisualEditor.Editors
                 {
                     // The design-time source must be an absolute URI, since the Uri is built
                     // without a kind.
-                    BitmapImage ibmg = new BitmapImage(new Uri(image.DesignTimeSource));
-                    image.Width = ibmg.PixelWidth;
-                    image.Height = ibmg.PixelHeight;
+                    BitmapImage bitmap = new BitmapImage(new Uri(image.DesignTimeSource));
+                    image.Width = bitmap.PixelWidth;
+                    image.Height = bitmap.PixelHeight;
                 }
                 catch (Exception)
                 {

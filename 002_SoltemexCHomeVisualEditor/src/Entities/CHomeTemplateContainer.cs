@@ -16,13 +16,13 @@ namespace Soltemex.CHomeVisualEditor.Entities
         /// <summary>
         /// Looks up a direct child by ID and returns the first match, or null when none matches.
         /// </summary>
-        public Element this[string index]
+        public Element this[string id]
         {
             get
             {
                 foreach (var each in Children)
                 {
-                    if (index == each.ID)
+                    if (id == each.ID)
                     {
                         return each;
                     }

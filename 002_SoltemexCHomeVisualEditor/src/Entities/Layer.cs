@@ -31,19 +31,19 @@ namespace Soltemex.CHomeVisualEditor.Entities
         /// on duplicate IDs.
         /// </summary>
         [XmlIgnore]
-        public Element this[string index]
+        public Element this[string id]
         {
             get
             {
                 foreach (Element item in Children)
                 {
-                    if (index == item.ID)
+                    if (id == item.ID)
                     {
                         return item;
                     }
                 }
 
-                // When no child has that ID the result is null. A null index matches a child whose
+                // When no child has that ID the result is null. A null id matches a child whose
                 // ID is null.
                 return null;
             }

@@ -5,7 +5,7 @@ namespace Soltemex.CHomeVisualEditor.PropertyGrid
 {
     public class LocalizeConverter : IValueConverter
     {
-        const string PROPERTY_PROFIX = "Property_";
+        const string PROPERTY_PREFIX = "Property_";
 
         #region IValueConverter Members
 
@@ -13,7 +13,7 @@ namespace Soltemex.CHomeVisualEditor.PropertyGrid
         {
             // "Width" is looked up as "Property_Width", and a missing or empty entry falls back to
             // the raw name. Non-string values give null.
-            string localized = SR.GetString(PROPERTY_PROFIX + (value as string));
+            string localized = SR.GetString(PROPERTY_PREFIX + (value as string));
 
             if (!string.IsNullOrEmpty(localized))
             {
