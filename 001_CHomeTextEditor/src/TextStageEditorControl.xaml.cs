@@ -5,6 +5,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using Soltemex.CHomeVisualEditor;
 using Soltemex.CHomeVisualEditor.Entities;
 using System;
 using System.Globalization;
@@ -26,16 +27,16 @@ namespace CHomeTextEditor
             // string.
             switch (ts.TextOffsetType)
             {
-                case "TextOffsetDropBottomRight":
+                case Util.TEXT_OFFSET_DROP_BOTTOM_RIGHT:
                     result = Properties.Lang.Effect_TextOffsetDropBottomRight;
                     break;
-                case "TextOffsetDropBottom":
+                case Util.TEXT_OFFSET_DROP_BOTTOM:
                     result = Properties.Lang.Effect_TextOffsetDropBottom;
                     break;
-                case "TextOffsetOutline":
+                case Util.TEXT_OFFSET_OUTLINE:
                     result = Properties.Lang.Effect_TextOffsetOutline;
                     break;
-                case "TextOffsetNone":
+                case Util.TEXT_OFFSET_NONE:
                     result = Properties.Lang.Effect_TextOffsetNone;
                     break;
             }

@@ -183,7 +183,7 @@ namespace Soltemex.CHomeVisualEditor {
             // the clipboard before removal.
             IEnumerable parent = TreeViewHelper.GetParent(CHomeTree, CHomeTree.SelectedValue);
             if (parent != null && parent is IList) {
-                Clipboard.SetData("CHomeElement", Util.Clone<Element>(CHomeTree.SelectedValue as Element));
+                Clipboard.SetData(Util.CLIPBOARD_CHOME_DATA_FORMAT, Util.Clone<Element>(CHomeTree.SelectedValue as Element));
                 (parent as IList).Remove(CHomeTree.SelectedValue);
             }
         }
@@ -193,7 +193,7 @@ namespace Soltemex.CHomeVisualEditor {
                 return;
             }
 
-            Clipboard.SetData("CHomeElement", Util.Clone<Element>(CHomeTree.SelectedValue as Element));
+            Clipboard.SetData(Util.CLIPBOARD_CHOME_DATA_FORMAT, Util.Clone<Element>(CHomeTree.SelectedValue as Element));
         }
 
         private void OnPaste(object sender, RoutedEventArgs e) {
@@ -232,7 +232,7 @@ namespace Soltemex.CHomeVisualEditor {
                 return;
             }
 
-            Element element = Clipboard.GetData("CHomeElement") as Element;
+            Element element = Clipboard.GetData(Util.CLIPBOARD_CHOME_DATA_FORMAT) as Element;
             if (null == element) {
                 return;
             }

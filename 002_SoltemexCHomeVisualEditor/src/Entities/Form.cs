@@ -118,7 +118,7 @@ namespace Soltemex.CHomeVisualEditor.Entities
             {
                 // Layers whose ID ends in Expanded or Condensed are the home item views. They are
                 // held back from Children and grouped later.
-                if (item is Layer && (item.ID.EndsWith("Expanded") || item.ID.EndsWith("Condensed")))
+                if (item is Layer && (item.ID.EndsWith(Util.EXPANDED_POSTFIX) || item.ID.EndsWith(Util.CONDENSED_POSTFIX)))
                 {
                     layers.Add(item as Layer);
                 }
