@@ -20,7 +20,7 @@ namespace CHomeTextEditor
         {
             string result = string.Empty;
 
-            var ts = (value as Soltemex.CHomeVisualEditor.Entities.TextStage);
+            var ts = value as TextStage;
             if (null == ts) return result;
 
             // The cases mirror the Tags in the effect drop-down; any other type shows as an empty
@@ -122,7 +122,7 @@ namespace CHomeTextEditor
             {
                 string type = cbx.SelectedValue as string;
                 // All changes inside this block form one undo step.
-                using (var ticket = Soltemex.CHomeVisualEditor.UndoManager.StartBulkUndo())
+                using (UndoManager.StartBulkUndo())
                 {
                     var newTextStage = new TextStage();
 

@@ -83,21 +83,21 @@ namespace Soltemex.CHomeVisualEditor
         {
             get { return _language; }
             // The notified name is derived from the running setter, not from a string literal.
-            set { if (value != _language) { _language = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+            set { if (value != _language) { _language = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
         }
 
         [XmlElement("enable_effect")]
         public bool EnableEffect
         {
             get { return _enableEffect; }
-            set { if (!value.Equals(_enableEffect)) { _enableEffect = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+            set { if (!value.Equals(_enableEffect)) { _enableEffect = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
         }
 
         [XmlElement("scale")]
         public double DefaultScale
         {
             get { return _defaultScale; }
-            set { if (!value.Equals(_defaultScale)) { _defaultScale = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+            set { if (!value.Equals(_defaultScale)) { _defaultScale = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
         }
 
         [XmlElement("resolution")]
@@ -105,7 +105,7 @@ namespace Soltemex.CHomeVisualEditor
         {
             get { return _defaultResolution; }
             // Size is a struct with value equality, so != compares width and height.
-            set { if (value != _defaultResolution) { _defaultResolution = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+            set { if (value != _defaultResolution) { _defaultResolution = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
         }
 
 
@@ -138,7 +138,7 @@ namespace Soltemex.CHomeVisualEditor
             public string Directory
             {
                 get { return _directory; }
-                set { if (value != _directory) { _directory = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+                set { if (value != _directory) { _directory = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
             }
 
             [XmlElement("mapping")]

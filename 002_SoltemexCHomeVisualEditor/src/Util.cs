@@ -89,8 +89,7 @@ namespace Soltemex.CHomeVisualEditor
             }
 
             IFormatter formatter = new BinaryFormatter();
-            Stream stream = new MemoryStream();
-            using (stream)
+            using (Stream stream = new MemoryStream())
             {
                 formatter.Serialize(stream, source);
                 stream.Seek(0, SeekOrigin.Begin);
@@ -193,7 +192,7 @@ namespace Soltemex.CHomeVisualEditor
                     break;
 
                 DependencyObject tmp = current;
-                if (current as Visual != null)
+                if (current is Visual)
                 {
                     current = System.Windows.Media.VisualTreeHelper.GetParent(tmp);
                 }

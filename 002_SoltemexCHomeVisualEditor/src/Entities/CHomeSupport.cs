@@ -47,8 +47,7 @@ namespace Soltemex.CHomeVisualEditor.Entities
 
                 // Works only because this runs inside the setter: GetPropertyName removes the
                 // "set_" prefix and throws anywhere else.
-                string propName = Util.GetPropertyName(System.Reflection.MethodBase.GetCurrentMethod());
-                OnPropertyChanged(propName);
+                OnPropertyChanged(Util.GetPropertyName(System.Reflection.MethodBase.GetCurrentMethod()));
             }
         }
 
@@ -67,8 +66,7 @@ namespace Soltemex.CHomeVisualEditor.Entities
 
                 _isSelected = value;
 
-                string propName = Util.GetPropertyName(System.Reflection.MethodBase.GetCurrentMethod());
-                OnPropertyChanged(propName);
+                OnPropertyChanged(Util.GetPropertyName(System.Reflection.MethodBase.GetCurrentMethod()));
             }
         }
 
@@ -86,8 +84,7 @@ namespace Soltemex.CHomeVisualEditor.Entities
 
                 _visible = value;
 
-                string propName = Util.GetPropertyName(System.Reflection.MethodBase.GetCurrentMethod());
-                OnPropertyChanged(propName);
+                OnPropertyChanged(Util.GetPropertyName(System.Reflection.MethodBase.GetCurrentMethod()));
             }
         }
 

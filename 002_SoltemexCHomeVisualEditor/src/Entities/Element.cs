@@ -258,8 +258,7 @@ namespace Soltemex.CHomeVisualEditor.Entities
                     _isSelected = value;
                     // The property name is taken from the running accessor rather than written as
                     // a literal.
-                    string propertyName = Util.GetPropertyName(MethodInfo.GetCurrentMethod());
-                    this.OnPropertyChanged(propertyName);
+                    this.OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod()));
                 }
             }
         }

@@ -52,21 +52,21 @@ namespace Soltemex.CHomeVisualEditor.Entities
         public bool ShowBackground
         {
             get { return _showBackground; }
-            set { if (!value.Equals(_showBackground)) { _showBackground = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+            set { if (!value.Equals(_showBackground)) { _showBackground = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
         }
 
         [XmlAttribute()]
         public double Width
         {
             get { return _width; }
-            set { if (!value.Equals(_width)) { _width = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+            set { if (!value.Equals(_width)) { _width = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
         }
 
         [XmlAttribute()]
         public double Height
         {
             get { return _height; }
-            set { if (!value.Equals(_height)) { _height = value; var name = Util.GetPropertyName(MethodInfo.GetCurrentMethod()); OnPropertyChanged(name); } }
+            set { if (!value.Equals(_height)) { _height = value; OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod())); } }
         }
 
         /// <summary>
@@ -196,8 +196,7 @@ namespace Soltemex.CHomeVisualEditor.Entities
 
                 foreach (var each in chome.Values)
                 {
-                    var item = each as CHomeItem;
-                    container.Children.Add(item);
+                    container.Children.Add(each);
                 }
 
                 // Children is left with exactly two entries: the template first, then the home

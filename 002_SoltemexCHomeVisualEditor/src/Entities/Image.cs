@@ -87,8 +87,7 @@ namespace Soltemex.CHomeVisualEditor.Entities
                 if (value != _designTimeSource)
                 {
                     _designTimeSource = value;
-                    string propertyName = Util.GetPropertyName(MethodInfo.GetCurrentMethod());
-                    this.OnPropertyChanged(propertyName);
+                    this.OnPropertyChanged(Util.GetPropertyName(MethodInfo.GetCurrentMethod()));
                 }
             }
         }

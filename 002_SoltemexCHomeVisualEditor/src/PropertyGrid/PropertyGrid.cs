@@ -68,7 +68,7 @@ namespace Soltemex.CHomeVisualEditor.PropertyGrid
         /// Gets or sets the selected object.
         /// </summary>
         [Category("Content"), Description("Gets or sets the selected object.")]
-        public object SelectedObject { get { return (object)GetValue(SelectedObjectProperty); } set { SetValue(SelectedObjectProperty, value); } }
+        public object SelectedObject { get { return GetValue(SelectedObjectProperty); } set { SetValue(SelectedObjectProperty, value); } }
         /// <summary>
         /// Gets or sets the properties of selected object.
         /// </summary>
