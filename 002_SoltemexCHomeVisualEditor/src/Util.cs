@@ -123,16 +123,16 @@ namespace Soltemex.CHomeVisualEditor
 
             foreach (var file in files)
             {
-                var ass = Assembly.LoadFile(file);
+                var assembly = Assembly.LoadFile(file);
 
-                if (null == ass)
+                if (null == assembly)
                 {
                     continue;
                 }
 
                 // A file that is not a .NET assembly, or one whose types cannot be loaded, throws
                 // here and stops loading all editors.
-                var types = ass.GetTypes();
+                var types = assembly.GetTypes();
                 foreach (var type in types)
                 {
                     if (typeof(IElementEditor).IsAssignableFrom(type) 
